@@ -64,6 +64,7 @@ namespace Clima_WP7
             {
                 StreamReader lee = new StreamReader(aleImagen.OpenFile("ciudadRequerida.txt", FileMode.Open));
                 ciudadConfirmada = lee.ReadToEnd();
+                lee.Close();
                 ctrlConfiguracion.txtCiudad.Text = ciudadConfirmada;
                 ConsultarClima(ciudadConfirmada);
             }
@@ -237,7 +238,7 @@ namespace Clima_WP7
         {
             String mensaje = String.Empty;
             // The code table is read from the app package on every call, once per panel.
-            XDocument miArchivo = XDocument.Load(".\\Recursos\\codigosClima.xml");
+            XDocument miArchivo = XDocument.Load("Recursos/codigosClima.xml");
             var climaActual = miArchivo.Descendants("condicion").Where(texto => texto.Element("code").Value == codigoClima).Select(texto => new { descripcion = texto.Element("descripcion").Value.ToString(), iconoDia = texto.Element("icono_dia").Value.ToString(), iconoNoche = texto.Element("icono_noche").Value.ToString() });
             string imagenHoy = String.Empty;
             // An unknown code leaves imagenHoy empty, so the Uri below is empty and no icon is
