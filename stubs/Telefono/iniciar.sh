@@ -3,8 +3,9 @@
 # then runs the console phone in the app's output folder with http_proxy pointing at the feed.
 set -e
 cd "$(dirname "$0")/../.."
-dotnet build stubs/Telefono -v q -clp:ErrorsOnly
-dotnet build stubs/ServicioClima -v q -clp:ErrorsOnly
+for proyecto in stubs/Telefono stubs/ServicioClima; do
+    salida=$(dotnet build $proyecto -v q) || { echo "$salida"; exit 1; }
+done
 dotnet stubs/ServicioClima/bin/Debug/net10.0/ServicioClima.dll > /dev/null &
 feed=$!
 trap 'kill $feed' EXIT
