@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows;
@@ -145,8 +144,6 @@ namespace Telefono
 
         public static void Main()
         {
-            // The app finds Recursos/ and Imagenes/ in its own folder.
-            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             var telefono = new TelefonoConsola();
             Console.Write(telefono.Pantalla());
             string linea;

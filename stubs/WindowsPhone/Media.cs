@@ -98,7 +98,6 @@ namespace System.Windows.Media.Animation
 
     public class DoubleAnimation : Timeline
     {
-        public double? From { get; set; }
         public double? To { get; set; }
 
         internal override object ValorFinal { get { return this.To; } }

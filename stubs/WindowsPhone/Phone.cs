@@ -48,13 +48,7 @@ namespace Microsoft.Phone.Controls
         public bool Navigate(Uri source)
         {
             Assembly ensamblado = Application.Current.GetType().Assembly;
-            var flujo = ensamblado.GetManifestResourceStream(source.OriginalString.TrimStart('/'));
-            if (flujo == null)
-            {
-                this.NavigationFailed?.Invoke(this, new NavigationFailedEventArgs());
-                return false;
-            }
-            string clase = XElement.Load(flujo).Attribute(XName.Get("Class", CargadorXaml.X)).Value;
+            string clase = XElement.Load(ensamblado.GetManifestResourceStream(source.OriginalString.TrimStart('/'))).Attribute(XName.Get("Class", CargadorXaml.X)).Value;
             var pagina = (PhoneApplicationPage)Activator.CreateInstance(ensamblado.GetType(clase));
             this.Content = pagina;
             this.Navigated?.Invoke(this, new NavigationEventArgs());
