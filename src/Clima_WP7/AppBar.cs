@@ -14,8 +14,8 @@ namespace Clima_WP7
     /// </summary>
     public class AppBar
     {
-        ApplicationBarIconButton btnConfiguracion = new ApplicationBarIconButton(new Uri("/Imagenes/configuracion.png", UriKind.Relative));
-        ApplicationBarIconButton btnAcerca = new ApplicationBarIconButton(new Uri("/Imagenes/acerca.png", UriKind.Relative));
+        internal ApplicationBarIconButton btnConfiguracion = new ApplicationBarIconButton(new Uri("/Imagenes/configuracion.png", UriKind.Relative));
+        internal ApplicationBarIconButton btnAcerca = new ApplicationBarIconButton(new Uri("/Imagenes/acerca.png", UriKind.Relative));
         ApplicationBarIconButton btnVolverConfiguracion = new ApplicationBarIconButton(new Uri("/Imagenes/volver.png", UriKind.Relative));
         ApplicationBarIconButton btnVolverAcerca = new ApplicationBarIconButton(new Uri("/Imagenes/volver.png", UriKind.Relative));
 

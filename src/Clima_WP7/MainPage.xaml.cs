@@ -125,15 +125,15 @@ namespace Clima_WP7
         }
 
         /// <summary>
-        /// The city text goes into the query string as typed, and the title shows it before the
-        /// reply arrives.
+        /// The city text goes escaped into the query string, and the title shows it as typed before
+        /// the reply arrives.
         /// </summary>
         public void ConsultarClima(String confirmacion)
         {
             ctrlPanorama.Title = confirmacion;
             WebClient clienteWeb = new WebClient();
             clienteWeb.OpenReadCompleted += new OpenReadCompletedEventHandler(clienteWeb_OpenReadCompleted);
-            clienteWeb.OpenReadAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?q=" + confirmacion + "&format=xml&num_of_days=3&key=YOUR_API_KEY"));
+            clienteWeb.OpenReadAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?q=" + Uri.EscapeDataString(confirmacion) + "&format=xml&num_of_days=3&key=YOUR_API_KEY"));
         }
 
         /// <summary>
@@ -278,9 +278,9 @@ namespace Clima_WP7
         private void btnConfiguracion_Click(object sender, EventArgs e)
         {
             entraConfiguracion.Begin();
-            // Buttons are removed by these strings while settings are open.
-            ApplicationBar.Buttons.Remove("btnConfiguracion");
-            ApplicationBar.Buttons.Remove("btnAcerca");
+            // The bar's own buttons are removed while settings are open.
+            ApplicationBar.Buttons.Remove(barraApp.btnConfiguracion);
+            ApplicationBar.Buttons.Remove(barraApp.btnAcerca);
         }
 
         private void btnAcerca_Click(object sender, EventArgs e)
