@@ -27,11 +27,11 @@ namespace Clima_WP7
             set { this.barraAplicacion = value; }
         }
 
-        MainPage g;
+        MainPage paginaPrincipal;
         public MainPage master
         {
-            get { return g; }
-            set { g = value; }
+            get { return paginaPrincipal; }
+            set { paginaPrincipal = value; }
         }
 
         /// <summary>

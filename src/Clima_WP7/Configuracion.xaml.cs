@@ -10,11 +10,11 @@ namespace Clima_WP7
         private string temperatura;
         private string imagen;
 
-        MainPage h;
+        MainPage paginaPrincipal;
         public MainPage master
         {
-            get { return h; }
-            set { h = value; }
+            get { return paginaPrincipal; }
+            set { paginaPrincipal = value; }
         }
 
         public Configuracion()

@@ -56,13 +56,13 @@ namespace Clima_WP7
             // This must run before any download completes, because ObtenerImagenClima picks the
             // day or night icon from esDeDia.
             EstablecerFondoConFuente(fechaHora.ToShortTimeString());
-            IsolatedStorageFile aleImagen = IsolatedStorageFile.GetUserStoreForApplication();
+            IsolatedStorageFile archivoIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication();
             String ciudadConfirmada = String.Empty;
             // With no saved city nothing is requested and the panels stay empty until a city is
             // chosen in settings.
-            if (aleImagen.FileExists("ciudadRequerida.txt"))
+            if (archivoIsolatedStorage.FileExists("ciudadRequerida.txt"))
             {
-                StreamReader lee = new StreamReader(aleImagen.OpenFile("ciudadRequerida.txt", FileMode.Open));
+                StreamReader lee = new StreamReader(archivoIsolatedStorage.OpenFile("ciudadRequerida.txt", FileMode.Open));
                 ciudadConfirmada = lee.ReadToEnd();
                 lee.Close();
                 ctrlConfiguracion.txtCiudad.Text = ciudadConfirmada;
@@ -148,13 +148,13 @@ namespace Clima_WP7
             }
             else
             {
-                using (Stream archivoCifrado = e.Result)
+                using (Stream flujoRespuesta = e.Result)
                 {
-                    XDocument aleElement = XDocument.Load(archivoCifrado);
+                    XDocument documentoRespuesta = XDocument.Load(flujoRespuesta);
                     // Each query throws if the reply lacks any listed element, since Element
                     // returns null and .Value is then read on it.
-                    var consultaClimaActual = aleElement.Descendants("current_condition").Select(texto => new { gradosCentigrados = texto.Element("temp_C").Value.ToString(), gradosFahrenheit = texto.Element("temp_F").Value.ToString(), viento = texto.Element("windspeedKmph").Value.ToString(), humedad = texto.Element("humidity").Value.ToString(), codigoClima = texto.Element("weatherCode").Value.ToString() });
-                    var consultaClimaSiguiente = aleElement.Descendants("weather").Select(textoNext => new { fecha = textoNext.Element("date").Value.ToString(), tempMaxC = textoNext.Element("tempMaxC").Value.ToString(), tempMinC = textoNext.Element("tempMinC").Value.ToString(), tempMaxF = textoNext.Element("tempMaxF").Value.ToString(), codigo = textoNext.Element("weatherCode").Value.ToString(), tempMinF = textoNext.Element("tempMinF").Value.ToString(), viento = textoNext.Element("windspeedKmph").Value.ToString(), precipitacion = textoNext.Element("precipMM").Value.ToString() });
+                    var consultaClimaActual = documentoRespuesta.Descendants("current_condition").Select(texto => new { gradosCentigrados = texto.Element("temp_C").Value.ToString(), gradosFahrenheit = texto.Element("temp_F").Value.ToString(), viento = texto.Element("windspeedKmph").Value.ToString(), humedad = texto.Element("humidity").Value.ToString(), codigoClima = texto.Element("weatherCode").Value.ToString() });
+                    var consultaClimaSiguiente = documentoRespuesta.Descendants("weather").Select(textoNext => new { fecha = textoNext.Element("date").Value.ToString(), tempMaxC = textoNext.Element("tempMaxC").Value.ToString(), tempMinC = textoNext.Element("tempMinC").Value.ToString(), tempMaxF = textoNext.Element("tempMaxF").Value.ToString(), codigo = textoNext.Element("weatherCode").Value.ToString(), tempMinF = textoNext.Element("tempMinF").Value.ToString(), viento = textoNext.Element("windspeedKmph").Value.ToString(), precipitacion = textoNext.Element("precipMM").Value.ToString() });
 
                     // If several current_condition nodes come back, the last one wins; empty
                     // values become "N/A".
