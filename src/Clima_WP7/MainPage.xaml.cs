@@ -153,8 +153,8 @@ namespace Clima_WP7
                     XDocument documentoRespuesta = XDocument.Load(flujoRespuesta);
                     // Each query throws if the reply lacks any listed element, since Element
                     // returns null and .Value is then read on it.
-                    var consultaClimaActual = documentoRespuesta.Descendants("current_condition").Select(texto => new { gradosCentigrados = texto.Element("temp_C").Value.ToString(), gradosFahrenheit = texto.Element("temp_F").Value.ToString(), viento = texto.Element("windspeedKmph").Value.ToString(), humedad = texto.Element("humidity").Value.ToString(), codigoClima = texto.Element("weatherCode").Value.ToString() });
-                    var consultaClimaSiguiente = documentoRespuesta.Descendants("weather").Select(textoNext => new { fecha = textoNext.Element("date").Value.ToString(), tempMaxC = textoNext.Element("tempMaxC").Value.ToString(), tempMinC = textoNext.Element("tempMinC").Value.ToString(), tempMaxF = textoNext.Element("tempMaxF").Value.ToString(), codigo = textoNext.Element("weatherCode").Value.ToString(), tempMinF = textoNext.Element("tempMinF").Value.ToString(), viento = textoNext.Element("windspeedKmph").Value.ToString(), precipitacion = textoNext.Element("precipMM").Value.ToString() });
+                    var consultaClimaActual = documentoRespuesta.Descendants("current_condition").Select(texto => new { gradosCentigrados = texto.Element("temp_C").Value, gradosFahrenheit = texto.Element("temp_F").Value, viento = texto.Element("windspeedKmph").Value, humedad = texto.Element("humidity").Value, codigoClima = texto.Element("weatherCode").Value });
+                    var consultaClimaSiguiente = documentoRespuesta.Descendants("weather").Select(textoNext => new { fecha = textoNext.Element("date").Value, tempMaxC = textoNext.Element("tempMaxC").Value, tempMinC = textoNext.Element("tempMinC").Value, tempMaxF = textoNext.Element("tempMaxF").Value, codigo = textoNext.Element("weatherCode").Value, tempMinF = textoNext.Element("tempMinF").Value, viento = textoNext.Element("windspeedKmph").Value, precipitacion = textoNext.Element("precipMM").Value });
 
                     // If several current_condition nodes come back, the last one wins; empty
                     // values become "N/A".
@@ -239,7 +239,7 @@ namespace Clima_WP7
             String mensaje = String.Empty;
             // The code table is read from the app package on every call, once per panel.
             XDocument miArchivo = XDocument.Load("Recursos/codigosClima.xml");
-            var climaActual = miArchivo.Descendants("condicion").Where(texto => texto.Element("code").Value == codigoClima).Select(texto => new { descripcion = texto.Element("descripcion").Value.ToString(), iconoDia = texto.Element("icono_dia").Value.ToString(), iconoNoche = texto.Element("icono_noche").Value.ToString() });
+            var climaActual = miArchivo.Descendants("condicion").Where(texto => texto.Element("code").Value == codigoClima).Select(texto => new { descripcion = texto.Element("descripcion").Value, iconoDia = texto.Element("icono_dia").Value, iconoNoche = texto.Element("icono_noche").Value });
             string imagenHoy = String.Empty;
             // An unknown code leaves imagenHoy empty, so the Uri below is empty and no icon is
             // shown; a repeated code keeps the last match.
